@@ -1,6 +1,7 @@
 using Torritix.Asimov.Logger;
 using Torritix.Asimov.UserSettings.Configuration;
 using Torritix.Clarity.Controls;
+using Torritix.GUI.Core.Windows;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -20,6 +21,13 @@ namespace Torritix.RALTARIO.Views
 
 		public ScheduleTabView()
 		{
+			// The logger is skipped in designer mode and stays null there.
+			if (!DesignerMode.IsEnabled)
+			{
+				// Set up logger
+				_logger = LogManager.GetLogger(typeof(ScheduleTabView));
+			}
+
 			InitializeComponent();
 			// handledEventsToo is required because the TextBox marks its own Paste command as
 			// handled, and RestrictPasting branches on e.Handled; without it the paste check would

@@ -1,5 +1,4 @@
 using Torritix.Asimov.Logger;
-using Torritix.Asimov.ServiceShell.Core;
 using Torritix.Clarity.Controls;
 using Torritix.RALTARIO.ViewModels.Interface;
 using Torritix.GUI.Core.Windows;

@@ -6,8 +6,6 @@ using Torritix.Asimov.WindowsManagement;
 using Torritix.RALTARIO.ViewModels.Base;
 using Torritix.GUI.Core;
 using Torritix.GUI.Core.Constants;
-using Torritix.GUI.Core.Extensions;
-using Torritix.GUI.Core.Extensions.GUIEventArgs;
 using Torritix.GUI.ViewModels;
 using Torritix.GUI.ViewModels.Interface;
 using Microsoft.Win32;
