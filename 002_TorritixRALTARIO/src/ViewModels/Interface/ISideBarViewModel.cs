@@ -1,0 +1,7 @@
+namespace Torritix.RALTARIO.ViewModels.Interface
+{
+    public interface ISideBarViewModel
+    {
+        bool IsAppIdle { get; }
+    }
+}
