@@ -56,8 +56,6 @@ namespace Torritix.GUI.Core
         public string Identifier { get; set; }
 
         public string Name { get; set; }
-
-        public string Version { get; set; }
     }
 }
 

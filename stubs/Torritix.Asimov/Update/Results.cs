@@ -1,5 +1,5 @@
 // Stand-in for the maker's Asimov update library: the update packages of the catalog (the file catalog.xml
-// of the service's data folder, for example <Catalog><Package Identifier="GUID" Name="BIOS" Version="1.2"
+// of the service's data folder, for example <Catalog><Package Identifier="GUID" Name="BIOS"
 // ComponentType="Bios" ReleaseDate="2026-01-05" RequiresRestart="true" /></Catalog>) and the results
 // that the update service's client returns.
 using System;
@@ -16,9 +16,6 @@ namespace Torritix.Asimov.Update
 
         [XmlAttribute]
         public string Name { get; set; }
-
-        [XmlAttribute]
-        public string Version { get; set; }
 
         [XmlAttribute]
         public ComponentType ComponentType { get; set; }

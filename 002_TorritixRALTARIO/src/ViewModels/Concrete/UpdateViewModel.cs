@@ -77,7 +77,7 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
             return updates.Select(update => new ComponentInfo
             {
                 IsSelected = true,
-                SoftwareComponent = new SoftwareComponent { Identifier = update.Identifier.ToString(), Name = update.Name, Version = update.Version }
+                SoftwareComponent = new SoftwareComponent { Identifier = update.Identifier.ToString(), Name = update.Name }
             }).ToList();
         }
 
