@@ -255,9 +255,10 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
                 }
                 else
                 {
-                    // Without an inner exception only a log entry is written, and the warning
-                    // message is left unchanged.
+                    // Without an inner exception the failure is logged and shown with the same
+                    // no-inventory warning as an unrecognised wrapped failure.
                     _logger.Error(ex.Message, ex);
+                    InventoryScanWarningMessage = App.LoadResource<string>("localSysDetailsNoInventory");
                 }
             }
 
