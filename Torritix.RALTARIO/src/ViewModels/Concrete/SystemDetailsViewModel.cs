@@ -43,15 +43,15 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
 
                 // A new handler is created for each call, so no client state is carried from one
                 // scan to the next.
-                InstanceHandler UpdateClientHandler = new InstanceHandler(App.ApplicationInfo);
+                InstanceHandler updateClientHandler = new InstanceHandler(App.ApplicationInfo);
                 IsLoading = true;
 
                 // Scan system for inventory         
-                await UpdateClientHandler.ExecuteClientTask(T => {
+                await updateClientHandler.ExecuteClientTask(client => {
                     // Blocking on Result inside the delegate wraps any failure in an
                     // AggregateException, which is why the AggregateException and inner-exception
                     // branches below exist.
-                    result = T.GetInventoryDataAsync(CancellationToken.None, new Progress<Asimov.Update.OperationProgress>()).Result;
+                    result = client.GetInventoryDataAsync(CancellationToken.None, new Progress<Asimov.Update.OperationProgress>()).Result;
                     // The call may return either result type; only one of the two locals is set,
                     // and the other stays null.
                     if (result is InventoryData resultInvData)

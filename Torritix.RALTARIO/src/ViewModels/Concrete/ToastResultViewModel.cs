@@ -185,10 +185,10 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
                             _logger.Info("Download completion : " + (status.Completion * 100));
                         };
 
-                        InstanceHandler UpdateClientHandler = new InstanceHandler(App.ApplicationInfo);
-                        UpdateClientHandler.ExecuteClient(T =>
+                        InstanceHandler updateClientHandler = new InstanceHandler(App.ApplicationInfo);
+                        updateClientHandler.ExecuteClient(client =>
                         {
-                            downloadResult = T.DownloadUpdatesAsync(_availableUpdates, downloadUpdateCancelToken, downloadUpdateProgress, null).Result;
+                            downloadResult = client.DownloadUpdatesAsync(_availableUpdates, downloadUpdateCancelToken, downloadUpdateProgress, null).Result;
                         });
 
                         _logger.Info("Updates are successfully downloaded");
@@ -221,12 +221,12 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
                     _logger.Info("Stage : " + status.Stage + " Completion " + (status.Completion * 100));
                 };
 
-                InstanceHandler UpdateClientHandler = new InstanceHandler(App.ApplicationInfo);
-                UpdateClientHandler.ExecuteClient(T =>
+                InstanceHandler updateClientHandler = new InstanceHandler(App.ApplicationInfo);
+                updateClientHandler.ExecuteClient(client =>
                     {
                         // The filter criteria come from the update view model, so the toast
                         // applies the same user preferences as the main window.
-                        applicableUpdates = T.GetApplicableUpdatesDataAsync(determineUpdateCancelToken, determineUpdateProgress, updateView.GetFilterCriteria(), null).Result;
+                        applicableUpdates = client.GetApplicableUpdatesDataAsync(determineUpdateCancelToken, determineUpdateProgress, updateView.GetFilterCriteria(), null).Result;
                     });
 
                 ScanUtil.LogExtendedScanResults(applicableUpdates);
@@ -367,8 +367,8 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
                          // Automatic reboot is always off here; restarts are handled by a separate
                          // command.
                          bool autoReboot = false;
-                         InstanceHandler UpdateClientHandler = new InstanceHandler(App.ApplicationInfo);
-                         UpdateClientHandler.ExecuteClient(T =>
+                         InstanceHandler updateClientHandler = new InstanceHandler(App.ApplicationInfo);
+                         updateClientHandler.ExecuteClient(client =>
                          {
                              // When toasts drive automation and a restart deferral is set, the
                              // install is tagged as a scheduled action.
@@ -376,11 +376,11 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
                              {
                                  Dictionary<string, object> addInfo = new Dictionary<string, object>();
                                  addInfo.Add("IS_SCHEDULED_ACTION", true);
-                                 applyResult = T.ApplyUpdatesAsync(_availableUpdates, installUpdateCancelToken, autoReboot, installUpdateProgress, null, null, addInfo).Result;
+                                 applyResult = client.ApplyUpdatesAsync(_availableUpdates, installUpdateCancelToken, autoReboot, installUpdateProgress, null, null, addInfo).Result;
                              }
                              else
                              {
-                                 applyResult = T.ApplyUpdatesAsync(_availableUpdates, installUpdateCancelToken, autoReboot, installUpdateProgress).Result;
+                                 applyResult = client.ApplyUpdatesAsync(_availableUpdates, installUpdateCancelToken, autoReboot, installUpdateProgress).Result;
                              }
                          });
                          _logger.Info("Updates are successfully Installed");
@@ -443,7 +443,7 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
         /// </summary>
         private void ShowGUIRestart()
         {
-            var _updateViewModel = App.Current.ViewModelLocator.UpdateViewModel;
+            var updateView = App.Current.ViewModelLocator.UpdateViewModel;
             App.Current.CanShowMainWindow = true;
             App.Current.Dispatcher.Invoke(() =>
             {
@@ -451,7 +451,7 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
                 //true to show the window.
                 if ((App.Current.MainWindow != null) && (App.Current.MainWindow is MainWindow))
                 {
-                    GUIVisualState currentVisualState = (GUIVisualState)Enum.Parse(typeof(GUIVisualState), _updateViewModel.State.ToString());
+                    GUIVisualState currentVisualState = (GUIVisualState)Enum.Parse(typeof(GUIVisualState), updateView.State.ToString());
                     if (currentVisualState == GUIVisualState.Updates_Completed_Awaiting_Restart)
                     {
                         //intentional no-op
@@ -462,8 +462,8 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
                 {
                     // When no main window exists, the view state is preset to restart-required so
                     // that the window shows it when it opens.
-                    _updateViewModel.State = GUIUpdateProcessState.RestartRequired;
-                    _updateViewModel.UpdateResult = new UpdateResult(0, 0, 0, true, 0);
+                    updateView.State = GUIUpdateProcessState.RestartRequired;
+                    updateView.UpdateResult = new UpdateResult(0, 0, 0, true, 0);
                 }
             });
 
@@ -476,7 +476,7 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
         /// </summary>
         private void ShowUpdatesAppliedGUI()
         {
-            var _updateViewModel = App.Current.ViewModelLocator.UpdateViewModel;
+            var updateView = App.Current.ViewModelLocator.UpdateViewModel;
             App.Current.CanShowMainWindow = true;
             App.Current.Dispatcher.Invoke(() =>
             {
@@ -484,7 +484,7 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
                 //true to show the window.
                 if ((App.Current.MainWindow != null) && (App.Current.MainWindow is MainWindow))
                 {
-                    GUIVisualState currentVisualState = (GUIVisualState)Enum.Parse(typeof(GUIVisualState), _updateViewModel.State.ToString());
+                    GUIVisualState currentVisualState = (GUIVisualState)Enum.Parse(typeof(GUIVisualState), updateView.State.ToString());
                     if (currentVisualState == GUIVisualState.Updates_Applied_Successfully)
                     {
                         //intentional no-op
@@ -493,8 +493,8 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
                 }
                 else
                 {
-                    _updateViewModel.State = GUIUpdateProcessState.Updates_Applied_Successfully;
-                    _updateViewModel.UpdateResult = new UpdateResult(0, 0, 0, false, 0);
+                    updateView.State = GUIUpdateProcessState.Updates_Applied_Successfully;
+                    updateView.UpdateResult = new UpdateResult(0, 0, 0, false, 0);
                 }
              });
 
@@ -580,12 +580,12 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
             try
             {
                 Asimov.Update.CustomNotificationXML customNotification = new Asimov.Update.CustomNotificationXML();
-                InstanceHandler UpdateClientHandler = new InstanceHandler(App.ApplicationInfo);
-                UpdateClientHandler.ExecuteClient(T =>
+                InstanceHandler updateClientHandler = new InstanceHandler(App.ApplicationInfo);
+                updateClientHandler.ExecuteClient(client =>
                 {
                     // If the service call throws, null is returned; otherwise the default object
                     // is replaced by whatever the service returns.
-                    customNotification = T.GetCustomNotificationDetails();
+                    customNotification = client.GetCustomNotificationDetails();
                 });
 
                 return customNotification;

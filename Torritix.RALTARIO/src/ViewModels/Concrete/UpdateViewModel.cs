@@ -104,9 +104,9 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
             try
             {
                 ExtendedApplicableUpdatesData applicableUpdates = null;
-                await new InstanceHandler(App.ApplicationInfo).ExecuteClientTask(T =>
+                await new InstanceHandler(App.ApplicationInfo).ExecuteClientTask(client =>
                 {
-                    applicableUpdates = T.GetApplicableUpdatesDataAsync(CancellationToken.None, new Progress<OperationProgress>(), GetFilterCriteria(), null).Result;
+                    applicableUpdates = client.GetApplicableUpdatesDataAsync(CancellationToken.None, new Progress<OperationProgress>(), GetFilterCriteria(), null).Result;
                 });
                 ScanUtil.LogExtendedScanResults(applicableUpdates);
                 if (applicableUpdates.TestAnyAuxiliaryFlags(ExtendedApplicableUpdatesData.AuxiliaryScanCodes.REMOTE_ADD_PACKAGE_CONNECTION_ERROR))
@@ -126,7 +126,7 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
         {
             try
             {
-                new InstanceHandler(App.ApplicationInfo).ExecuteClient(T => T.RestartSystem());
+                new InstanceHandler(App.ApplicationInfo).ExecuteClient(client => client.RestartSystem());
             }
             catch (Exception ex)
             {
