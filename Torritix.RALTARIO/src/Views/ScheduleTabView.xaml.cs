@@ -169,7 +169,7 @@ namespace Torritix.RALTARIO.Views
 				{
 					// A rejected paste clears the field before the message box appears, so the
 					// invalid value never stays in the box.
-					tbox_deferralInterval.Text = (string.Empty);
+					tbox_deferralInterval.Text = string.Empty;
 					Torritix_MessageBox.Show((Torritix_Window)Window.GetWindow(this), (string)FindResource("localProxyInvalidPortHeading"), (string)FindResource("localDeferralIntervalInvalidMessage"), MessageBoxButton.OK, MessageBoxImage.Exclamation, MessageBoxResult.None, false);
 				}
 				else
@@ -183,7 +183,7 @@ namespace Torritix.RALTARIO.Views
 			{
 				if (isPasteException)
 				{
-					tbox_deferredCount.Text = (string.Empty);
+					tbox_deferredCount.Text = string.Empty;
 					Torritix_MessageBox.Show((Torritix_Window)Window.GetWindow(this), (string)FindResource("localProxyInvalidPortHeading"), (string)FindResource("localDeferralCountInvalidMessage"), MessageBoxButton.OK, MessageBoxImage.Exclamation, MessageBoxResult.None, false);
 				}
 				else
@@ -195,7 +195,7 @@ namespace Torritix.RALTARIO.Views
 			{
 				if (isPasteException)
 				{
-					DeferRestartInterval.Text = (string.Empty);
+					DeferRestartInterval.Text = string.Empty;
 					Torritix_MessageBox.Show((Torritix_Window)Window.GetWindow(this), (string)FindResource("localProxyInvalidPortHeading"), (string)FindResource("localDeferralIntervalInvalidMessage"), MessageBoxButton.OK, MessageBoxImage.Exclamation, MessageBoxResult.None, false);
 				}
 				else
@@ -207,7 +207,7 @@ namespace Torritix.RALTARIO.Views
 			{
 				if (isPasteException)
 				{
-					DeferRestartCount.Text = (string.Empty);
+					DeferRestartCount.Text = string.Empty;
 					Torritix_MessageBox.Show((Torritix_Window)Window.GetWindow(this), (string)FindResource("localProxyInvalidPortHeading"), (string)FindResource("localDeferralCountInvalidMessage"), MessageBoxButton.OK, MessageBoxImage.Exclamation, MessageBoxResult.None, false);
 				}
 				else
@@ -219,7 +219,7 @@ namespace Torritix.RALTARIO.Views
 			{
 				if (isPasteException)
 				{
-					tbox_delayDays.Text = (string.Empty);
+					tbox_delayDays.Text = string.Empty;
 					// Unlike the other fields, delay days is refilled from the stored
 					// ExcludeUpdatesFromLastNDays setting instead of being left empty.
 					tbox_delayDays.Text = (string)Settings.General.ExcludeUpdatesFromLastNDays;
@@ -234,7 +234,7 @@ namespace Torritix.RALTARIO.Views
 			{
 				if (isPasteException)
 				{
-					schedulerMaxRetryInterval.Text = (string.Empty);
+					schedulerMaxRetryInterval.Text = string.Empty;
 					// Every field reuses the localProxyInvalidPortHeading resource as the message
 					// box title. Only the body resource differs.
 					Torritix_MessageBox.Show((Torritix_Window)Window.GetWindow(this), (string)FindResource("localProxyInvalidPortHeading"), (string)FindResource("localEmptySchedulerRetryInterval"), MessageBoxButton.OK, MessageBoxImage.Exclamation, MessageBoxResult.None, false);

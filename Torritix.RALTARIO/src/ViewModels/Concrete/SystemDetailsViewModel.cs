@@ -120,54 +120,48 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
                         // Each device kind copies the helper's common fields and then sets its own
                         // identifying field; continue stops a device from matching more than one
                         // branch, and device kinds not listed here are skipped.
-                        if (device is InventoryPciDevice)
+                        if (device is InventoryPciDevice pciDevice)
                         {
-                            InventoryPciDevice pciDevice = device as InventoryPciDevice;
                             SystemDetailsEntryItem systemPciDevice;
                             UpdateDeviceDetailsInfo(pciDevice, out systemPciDevice);
                             systemPciDevice.Device = pciDevice.DeviceId;
                             listSystemDetails.Add(systemPciDevice);
                             continue;
                         }
-                        if (device is InventoryAcpiPnpDevice)
+                        if (device is InventoryAcpiPnpDevice acpiPnpDevice)
                         {
-                            InventoryAcpiPnpDevice acpiPnpPciDevice = device as InventoryAcpiPnpDevice;
                             SystemDetailsEntryItem systemAcpiPnpDevice;
-                            UpdateDeviceDetailsInfo(acpiPnpPciDevice, out systemAcpiPnpDevice);
-                            systemAcpiPnpDevice.HardwareID = acpiPnpPciDevice.HardwareId;
+                            UpdateDeviceDetailsInfo(acpiPnpDevice, out systemAcpiPnpDevice);
+                            systemAcpiPnpDevice.HardwareID = acpiPnpDevice.HardwareId;
                             listSystemDetails.Add(systemAcpiPnpDevice);
                             continue;
                         }
-                        if (device is InventoryComponentDevice)
+                        if (device is InventoryComponentDevice componentDevice)
                         {
-                            InventoryComponentDevice componentDevice = device as InventoryComponentDevice;
-                            SystemDetailsEntryItem systemSMDevice;
-                            UpdateDeviceDetailsInfo(componentDevice, out systemSMDevice);
-                            systemSMDevice.ServiceTag = componentDevice.ServiceTag;
-                            listSystemDetails.Add(systemSMDevice);
+                            SystemDetailsEntryItem systemComponentDevice;
+                            UpdateDeviceDetailsInfo(componentDevice, out systemComponentDevice);
+                            systemComponentDevice.ServiceTag = componentDevice.ServiceTag;
+                            listSystemDetails.Add(systemComponentDevice);
                             continue;
                         }
-                        if (device is InventoryApplicationComponentDevice)
+                        if (device is InventoryApplicationComponentDevice packageDevice)
                         {
-                            InventoryApplicationComponentDevice packageDevice = device as InventoryApplicationComponentDevice;
                             SystemDetailsEntryItem systemPackageDevice;
                             UpdateDeviceDetailsInfo(packageDevice, out systemPackageDevice);
                             systemPackageDevice.PackageFamilyName = packageDevice.PackageFamilyName;
                             listSystemDetails.Add(systemPackageDevice);
                             continue;
                         }
-                        if (device is InventoryExtensionDevice)
+                        if (device is InventoryExtensionDevice extensionDevice)
                         {
-                            InventoryExtensionDevice extensionDevice = device as InventoryExtensionDevice;
                             SystemDetailsEntryItem systemExtensionDevice;
                             UpdateDeviceDetailsInfo(extensionDevice, out systemExtensionDevice);
                             systemExtensionDevice.ExtensionID = extensionDevice.ExtensionID;
                             listSystemDetails.Add(systemExtensionDevice);
                             continue;
                         }
-                        if (device is InventorySoftwareComponentDevice)
+                        if (device is InventorySoftwareComponentDevice softwareComponentDevice)
                         {
-                            InventorySoftwareComponentDevice softwareComponentDevice = device as InventorySoftwareComponentDevice;
                             SystemDetailsEntryItem systemSoftwareComponentDevice;
                             UpdateDeviceDetailsInfo(softwareComponentDevice, out systemSoftwareComponentDevice);
                             systemSoftwareComponentDevice.SoftwareComponentClassID = softwareComponentDevice.SoftwareComponentClassID;
@@ -276,15 +270,13 @@ namespace Torritix.RALTARIO.ViewModels.Concrete
         {
             deviceDetails = new SystemDetailsEntryItem();
             string type = inventoryDevice.Application.First().ComponentType.ToString();
+            // The component type name is mapped to a localized label by resource key, for
+            // example "localSysDetails" plus the type name; when no resource exists the raw
+            // enum name is shown.
+            var val = App.Current.TryFindResource("localSysDetails" + type);
+            if (val != null)
             {
-                // The component type name is mapped to a localized label by resource key, for
-                // example "localSysDetails" plus the type name; when no resource exists the raw
-                // enum name is shown.
-                var val = App.Current.TryFindResource("localSysDetails" + type);
-                if (val != null)
-                {
-                    type = (string)val;
-                }
+                type = (string)val;
             }
             deviceDetails.ComponentType = type;
             // A package version of exactly "0" is treated as absent, and the application version
